@@ -37,7 +37,7 @@ public class Bullet_Move : MonoBehaviour
         // destroyed.
         timer = 0;
         if(type == Type.rotateTowardsPlayer) {
-            transform.LookAt(Player.transform.position);
+            transform.up = Player.transform.position - transform.position;
         }
     }
 
