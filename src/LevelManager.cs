@@ -57,6 +57,7 @@ public class LevelManager : MonoBehaviour
         if(stage>= 5) 
         {
             FindObjectOfType<SUPERPlayerController>().hp = 3;
+            FindObjectOfType<PlayerHp>().hp = 3;
             level++;
             stage = 1;
         }

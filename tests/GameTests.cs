@@ -243,6 +243,29 @@ public class GameTests
         }
     }
 
+    [Fact]
+    public void BreakingTheLastStagesShieldShowsTheRestoredHearts()
+    {
+        var scene = new GameScene();
+        scene.ship.transform.position = new Vector3(10, -4, 0);
+        Host.Run(6.8f);
+        for (int i = 0; i < 3; i++) scene.levels.Progress();
+        for (int i = 0; i < 2; i++)
+        {
+            Shot("EnemyBullet", scene.ship.transform.position);
+            Host.Run(0.02f);
+        }
+        Assert.Equal(1, Hearts(scene));
+
+        var enemy = Host.objects.Last(o => o.CompareTag("Enemy")).GetComponent<Enemy>();
+        enemy.hp = 1;
+        Shot("PlayerBullet", enemy.transform.position);
+        Host.Run(0.02f);
+        Assert.Equal("Level: 2", scene.levelText.text);
+        Assert.Equal("Stage: 1", scene.stageText.text);
+        Assert.Equal(3, Hearts(scene));
+    }
+
     [Theory]
     [InlineData(true, 4, true, 4, 4)]
     [InlineData(false, 2, true, 0, 2)]
