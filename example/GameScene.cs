@@ -77,13 +77,15 @@ public class GameScene
         return bullet;
     }
 
+    public int HeartsShown => hearts.Count(h => h.activeSelf);
+
     public static int Alive(string tag) => Host.objects.Count(o => o.activeInHierarchy && o.CompareTag(tag));
 
     /// <summary>What the screen shows.</summary>
     public string Screen()
     {
         var p = ship.transform.position;
-        return $"{levelText.text} | {stageText.text} | hearts {hearts.Count(h => h.activeSelf)} | ship ({p.x:0.00}, {p.y:0.00}) | " +
+        return $"{levelText.text} | {stageText.text} | hearts {HeartsShown} | ship ({p.x:0.00}, {p.y:0.00}) | " +
             $"enemies {Alive("Enemy")} | enemy bullets {Alive("EnemyBullet")} | scene {SceneManager.GetActiveScene().name}";
     }
 }

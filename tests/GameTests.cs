@@ -26,7 +26,13 @@ public class GameTests
         return shot;
     }
 
-    static int Hearts(GameScene scene) => scene.hearts.Count(h => h.activeSelf);
+    // The game scene with the ship moved aside, so that its own fire misses the enemies.
+    static GameScene SceneWithShipAside()
+    {
+        var scene = new GameScene();
+        scene.ship.transform.position = new Vector3(10, -4, 0);
+        return scene;
+    }
 
     static GameObject EnemyBullet(params (string, object)[] fields)
     {
@@ -115,7 +121,7 @@ public class GameTests
             Assert.Equal("k-deer_scene", Scene);
             Shot("EnemyBullet", scene.ship.transform.position);
             Host.Run(0.02f);
-            Assert.Equal(hearts, Hearts(scene));
+            Assert.Equal(hearts, scene.HeartsShown);
         }
         Assert.Equal("GameOver", Scene);
 
@@ -181,14 +187,13 @@ public class GameTests
         Near(new Vector3(-0.6f, -0.8f, 0), flying.up);
         Near(new Vector3(1.56f, -1.92f, 0), flying.position);
         Host.Run(0.6f);
-        Assert.Equal(2, Hearts(scene));
+        Assert.Equal(2, scene.HeartsShown);
     }
 
     [Fact]
     public void PlayerBulletsWearEnemiesDownAndAShieldBreaksIntoItsShieldlessForm()
     {
-        var scene = new GameScene();
-        scene.ship.transform.position = new Vector3(10, -4, 0);
+        var scene = SceneWithShipAside();
         Host.Run(6.8f);
         var enemy = Object.FindObjectOfType<Enemy>();
         var cart = enemy.transform.parent;
@@ -218,8 +223,7 @@ public class GameTests
     [Fact]
     public void LevelsSpawnTheirStagesByTheTableAndANewLevelRestoresTheShip()
     {
-        var scene = new GameScene();
-        scene.ship.transform.position = new Vector3(10, -4, 0);
+        var scene = SceneWithShipAside();
         Host.Run(6.6f);
         Assert.Equal("Level: 0", scene.levelText.text);
         Assert.Equal("defaultmini1", Spawned(() => Host.Run(0.2f)));
@@ -246,8 +250,7 @@ public class GameTests
     [Fact]
     public void BreakingTheLastStagesShieldShowsTheRestoredHearts()
     {
-        var scene = new GameScene();
-        scene.ship.transform.position = new Vector3(10, -4, 0);
+        var scene = SceneWithShipAside();
         Host.Run(6.8f);
         for (int i = 0; i < 3; i++) scene.levels.Progress();
         for (int i = 0; i < 2; i++)
@@ -255,7 +258,7 @@ public class GameTests
             Shot("EnemyBullet", scene.ship.transform.position);
             Host.Run(0.02f);
         }
-        Assert.Equal(1, Hearts(scene));
+        Assert.Equal(1, scene.HeartsShown);
 
         var enemy = Host.objects.Last(o => o.CompareTag("Enemy")).GetComponent<Enemy>();
         enemy.hp = 1;
@@ -263,7 +266,7 @@ public class GameTests
         Host.Run(0.02f);
         Assert.Equal("Level: 2", scene.levelText.text);
         Assert.Equal("Stage: 1", scene.stageText.text);
-        Assert.Equal(3, Hearts(scene));
+        Assert.Equal(3, scene.HeartsShown);
     }
 
     [Theory]
