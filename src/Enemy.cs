@@ -31,6 +31,10 @@ public class Enemy : MonoBehaviour
             }
             else if(hp <= 0 && dies == false)
             {
+                // Destroy waits for the end of the frame, so another bullet in this step only
+                // destroys it again instead of breaking the shield twice.
+                dies = true;
+
                 // Progress runs before the shieldless boss is spawned, so the next stage's enemies
                 // appear first.
                 FindObjectOfType<LevelManager>().Progress();

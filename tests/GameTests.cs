@@ -261,7 +261,9 @@ public class GameTests
         Assert.Equal(1, scene.HeartsShown);
 
         var enemy = Host.objects.Last(o => o.CompareTag("Enemy")).GetComponent<Enemy>();
+        // Two bullets that empty it in the same step break the shield once.
         enemy.hp = 1;
+        Shot("PlayerBullet", enemy.transform.position);
         Shot("PlayerBullet", enemy.transform.position);
         Host.Run(0.02f);
         Assert.Equal("Level: 2", scene.levelText.text);
