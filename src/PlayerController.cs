@@ -103,7 +103,10 @@ public class PlayerController : MonoBehaviour
                 laserCooldownTimer = 0f;
             }
         }
-        Collider2D[] collidersInRange = Physics2D.OverlapCircleAll(transform.position, colliderActivationRange);
+        // Physics queries skip disabled colliders, so all colliders are looked up and those whose
+        // centre lies within colliderActivationRange are kept.
+        Collider2D[] collidersInRange = System.Array.FindAll(FindObjectsOfType<Collider2D>(),
+            c => Vector3.Distance(c.transform.position, transform.position) <= colliderActivationRange);
 
         // Every collider in range is switched on each frame and none is switched off again.
         foreach (Collider2D collider in collidersInRange)

@@ -71,7 +71,10 @@ public class SUPERPlayerController : MonoBehaviour
 
 
         //Collider
-        Collider2D[] collidersInRange = Physics2D.OverlapCircleAll(transform.position, colliderActivationRange);
+        // Physics queries skip disabled colliders, so all colliders are looked up and those whose
+        // centre lies within colliderActivationRange are kept.
+        Collider2D[] collidersInRange = System.Array.FindAll(FindObjectsOfType<Collider2D>(),
+            c => Vector3.Distance(c.transform.position, transform.position) <= colliderActivationRange);
 
         // Every collider within colliderActivationRange is switched on each frame and none is
         // switched off again.

@@ -33,6 +33,11 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            var d = a - b;
+            return MathF.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+        }
     }
 
     public struct Quaternion
@@ -76,6 +81,8 @@ namespace UnityEngine
             Host.Clone(original, parent, default, default);
         public static void Destroy(GameObject obj) => Host.doomed.Add(obj);
         public static T FindObjectOfType<T>() where T : Component => FindFirstObjectByType<T>();
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
         public static T FindFirstObjectByType<T>() where T : Component =>
             Host.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
     }
@@ -212,12 +219,6 @@ namespace UnityEngine
     {
         public static float GetAxisRaw(string axisName) => Host.axes.TryGetValue(axisName, out var value) ? value : 0;
         public static bool GetKey(KeyCode key) => Host.keys.Contains(key);
-    }
-
-    public static class Physics2D
-    {
-        public static Collider2D[] OverlapCircleAll(Vector3 point, float radius) =>
-            Host.Colliders().Where(c => Host.Overlap(c, point, radius)).ToArray();
     }
 
     public static class Application
