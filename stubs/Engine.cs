@@ -337,9 +337,6 @@ namespace UnityEngine
             if (routine.MoveNext()) routines.Add((script, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
 
-        internal static IEnumerable<Collider2D> Colliders() =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>());
-
         internal static bool Overlap(Collider2D c, Vector3 point, float radius)
         {
             var d = c.transform.position - point;
@@ -349,7 +346,7 @@ namespace UnityEngine
         // Pairs that begin to overlap are told once, on both sides.
         static void Physics()
         {
-            var colliders = Colliders().Where(c => c.enabled).ToList();
+            var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
