@@ -131,7 +131,7 @@ public class BulletPool : MonoBehaviour
 
     void SpawnSpiral()
     {
-        float angleStep = 360f / bulletCount; ;
+        float angleStep = 360f / bulletCount;
 
         for ( int i = 0;i < bulletCount;i++)
         {
