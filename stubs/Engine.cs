@@ -337,10 +337,10 @@ namespace UnityEngine
             if (routine.MoveNext()) routines.Add((script, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
 
-        internal static bool Overlap(Collider2D c, Vector3 point, float radius)
+        static bool Overlap(Collider2D a, Collider2D b)
         {
-            var d = c.transform.position - point;
-            return d.x * d.x + d.y * d.y <= (c.radius + radius) * (c.radius + radius);
+            var d = a.transform.position - b.transform.position;
+            return d.x * d.x + d.y * d.y <= (a.radius + b.radius) * (a.radius + b.radius);
         }
 
         // Pairs that begin to overlap are told once, on both sides.
@@ -352,7 +352,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     var (a, b) = (colliders[i], colliders[j]);
-                    if (Overlap(a, b.transform.position, b.radius) && now.Add((a, b)) && !touching.Contains((a, b)))
+                    if (Overlap(a, b) && now.Add((a, b)) && !touching.Contains((a, b)))
                     {
                         Touch(a, b);
                         Touch(b, a);
